@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Grandma : BrateNixBehaviour
+{
+    public void Dead()
+    {
+        Animator.SetTrigger("GrandmaDead");
+    }
+}

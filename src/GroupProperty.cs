@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GroupProperty : MonoBehaviour
+{
+    public Difficulty Difficulty;
+}
