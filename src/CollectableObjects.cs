@@ -1,5 +1,4 @@
 using System;
-using VacuumShaders.CurvedWorld;
 using DG.Tweening;
 using UnityEngine;
 

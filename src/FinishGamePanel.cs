@@ -1,5 +1,6 @@
 using System;
 using DG.Tweening;
+using Opencoding.Shared.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public enum FruitType
 {
-    Mango, Raspberry, Banana
+    Chocolate, Strawberry, Banana
 }
 
 public class FruitObject : PlatformObject

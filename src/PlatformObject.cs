@@ -1,4 +1,3 @@
-using VacuumShaders.CurvedWorld;
 
 public class PlatformObject : BrateNixBehaviour
 {

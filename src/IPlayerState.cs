@@ -1,0 +1,6 @@
+/// <summary>
+/// A state of PlayerStateMachine.
+/// </summary>
+public interface IPlayerState : IState
+{
+}
