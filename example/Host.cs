@@ -133,9 +133,9 @@ public static class Host
         {
             var offset = c.transform.position - player.transform.position;
             float distance = offset.x * forward.x + offset.z * forward.z;
-            if (distance < -0.5f || distance > 40 || c.transform.position.y < -100) return;
-            float side = offset.x * right.x + offset.z * right.z;
-            ahead.Add((distance, $"{distance,5:F1} {Math.Round(side),2} {what}"));
+            if (distance < -0.5f || distance > 40 || Math.Abs(c.transform.position.y) > 50) return;
+            int lane = (int)props.CurrentLane + (int)Math.Round(offset.x * right.x + offset.z * right.z);
+            ahead.Add((distance, $"{distance,5:F1} {(lane >= 0 && lane <= 2 ? ((PlayerLane)lane).ToString() : "off road"),-8} {what}"));
         }
         var objects = game.MainController.PathController.PlatformObjectController;
         foreach (var gold in objects.GoldList) Add(gold, "gold" + (gold.transform.position.y > 2 ? " (sky)" : ""));
@@ -145,7 +145,7 @@ public static class Host
             { ObstacleType.Black => "low obstacle (jump)", ObstacleType.Stick => "high obstacle (slide)", _ => "grandma (change lane)" });
         foreach (var trigger in Engine.SceneObjects.Where(o => o.activeInHierarchy && (o.tag == "SwipeTrigger" || o.tag == "Dead")))
             Add(trigger.transform, trigger.tag == "Dead" ? "dead end (turn before it)" : "junction: swipe toward a side");
-        Console.WriteLine("ahead (distance, side -1 left .. 1 right of the player, what):");
+        Console.WriteLine("ahead (distance, lane, what):");
         foreach (var item in ahead.OrderBy(a => a.distance)) Console.WriteLine("  " + item.text);
     }
 }

@@ -411,9 +411,10 @@ public static class Scenes
         return t;
     }
 
+    // Road pieces are pooled copies of these prefabs: they wait out of the way, as PassiveMode leaves them.
     static PathProperty BuildRoad()
     {
-        var go = Go("Road", null);
+        var go = Go("Road", null, 0, -900);
         var road = go.AddComponent<PathProperty>();
         road.Size = (int)RoadLength;
         road.StartPosition = Point("Start", go, 0, 0);
@@ -453,15 +454,16 @@ public static class Scenes
 
     static PathSideProperty BuildJunction()
     {
-        var go = Go("Junction", null);
+        var go = Go("Junction", null, 0, -900);
         var junction = go.AddComponent<PathSideProperty>();
+        junction.PathPropertyType = PathPropertyType.SideRoad;
         junction.Size = 15;
         junction.StartPosition = Point("Start", go, 0, 0);
         junction.EndPosition = Point("End", go, 0, 15);
         Box(Go("Floor", go.transform), null, new Vector3(0, -0.5f, 7.5f), new Vector3(3.2f, 1, 15), false);
-        Box(Go("SwipeTrigger", go.transform), "SwipeTrigger", new Vector3(0, 3, 4), new Vector3(3.2f, 6, 0.5f));
-        Box(Go("PathOnSide", go.transform), "PathOnSide", new Vector3(0, 3, 11), new Vector3(3.2f, 6, 0.5f));
-        Box(Go("DeadWall", go.transform), "Dead", new Vector3(0, 1, 15.5f), new Vector3(3.2f, 2, 0.5f));
+        Box(Go("SwipeTrigger", go.transform, 0, 0, 4), "SwipeTrigger", new Vector3(0, 3, 0), new Vector3(3.2f, 6, 0.5f));
+        Box(Go("PathOnSide", go.transform, 0, 0, 11), "PathOnSide", new Vector3(0, 3, 0), new Vector3(3.2f, 6, 0.5f));
+        Box(Go("DeadWall", go.transform, 0, 0, 15.5f), "Dead", new Vector3(0, 1, 0), new Vector3(3.2f, 2, 0.5f));
         // Lanes of a branch lie 12.5, 13.5 and 14.5 along z; a turn ends in the lane nearest the corner it turned at.
         junction.EndPositions = new[] { Point("LeftEnd", go, -1.6f, 13.5f), Point("RightEnd", go, 1.6f, 13.5f) };
         junction.TweenLeftEnd = Point("TurnLeft", go, -1, 12.5f, -90);

@@ -105,6 +105,7 @@ public class IncreamentValueAnimation : MonoBehaviour
     public void StopAnimation()
     {
         // Jumps straight to the final value and still fires the completion callback.
+        mText = GetComponent<Text>();
         mText.text = mEndValue.ToString();
         FinishAnimation();
     }

@@ -64,6 +64,7 @@ namespace GooglePlayGames
 
         public void ShowLeaderboardUI()
         {
+            if (bestScores.Count == 0) Debug.Log("Leaderboard: no scores yet");
             foreach (KeyValuePair<string, long> entry in bestScores)
             {
                 Debug.Log("Leaderboard " + entry.Key + ": " + user.userName + " " + entry.Value);

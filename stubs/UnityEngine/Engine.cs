@@ -179,7 +179,7 @@ namespace UnityEngine
         public static bool Tap(Button button)
         {
             if (!button || !button.interactable || !Touchable(button.gameObject, true)) return false;
-            button.onClick.Invoke();
+            Logged(button.onClick.Invoke);
             return true;
         }
 
@@ -189,9 +189,16 @@ namespace UnityEngine
             var target = SceneObjects.Where(o => o.activeInHierarchy && Touchable(o, false))
                 .SelectMany(o => o.mComponents).OfType<IPointerDownHandler>().LastOrDefault();
             if (target == null) return false;
-            target.OnPointerDown(new PointerEventData { position = from });
-            (target as IPointerUpHandler)?.OnPointerUp(new PointerEventData { position = to });
+            Logged(() => target.OnPointerDown(new PointerEventData { position = from }));
+            Logged(() => (target as IPointerUpHandler)?.OnPointerUp(new PointerEventData { position = to }));
             return true;
+        }
+
+        /// <summary>As Unity's event system does, an exception in a handler is logged and play goes on.</summary>
+        private static void Logged(Action handler)
+        {
+            try { handler(); }
+            catch (Exception e) { Console.WriteLine("[Exception] " + e); }
         }
 
         private static bool Touchable(GameObject go, bool needInteractable)

@@ -215,7 +215,9 @@ namespace UnityEngine
         {
             var method = Find(target.GetType(), name, args.Length);
             if (method == null) return false;
-            method.Invoke(target, args);
+            // As in Unity, a script's exception is logged and the frame goes on.
+            try { method.Invoke(target, args); }
+            catch (TargetInvocationException e) { Console.WriteLine("[Exception] " + e.InnerException); }
             return true;
         }
     }
@@ -266,7 +268,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = engineType || (f.IsPublic && !f.IsInitOnly) || f.IsDefined(typeof(SerializeField));
-                    if (!serialized || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (!serialized || f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }
             }
