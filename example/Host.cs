@@ -117,6 +117,16 @@ public static class Host
         return c.gameObject.activeInHierarchy;
     }
 
+    /// <summary>The lane (0 left .. 2 right; outside that, off the road) nearest to a point, as the player's lanes lie now.</summary>
+    public static int LaneOf(PlayerController player, Vector3 point)
+    {
+        var lanes = player.PlayerPathPositions;
+        float at = player.DirectionX == 1 ? point.x : point.z;
+        var distances = new[] { at - lanes.x, at - lanes.y, at - lanes.z }.Select(Math.Abs).ToList();
+        int lane = distances.IndexOf(distances.Min());
+        return distances[lane] > 0.7f ? (at < lanes.x == lanes.x < lanes.z ? -1 : 3) : lane;
+    }
+
     static void ShowPlayer(GameManager game)
     {
         var player = game.MainController.PlayerController;
@@ -127,14 +137,13 @@ public static class Host
             + $"{(props.IsGrowUp ? ", grown" : "")}{(props.isHasShield ? ", shield" : "")}{(player.BoostMagnet.MagnetActive ? ", magnet" : "")}{(props.IsFly ? ", flying" : "")}"
             + $", difficulty {game.GameDifficulty}, coins {game.GameData.CoinCollected}");
         var forward = player.transform.TransformDirection(Vector3.forward);
-        var right = player.transform.TransformDirection(new Vector3(1, 0, 0));
         var ahead = new List<(float distance, string text)>();
         void Add(Component c, string what)
         {
             var offset = c.transform.position - player.transform.position;
             float distance = offset.x * forward.x + offset.z * forward.z;
             if (distance < -0.5f || distance > 40 || Math.Abs(c.transform.position.y) > 50) return;
-            int lane = (int)props.CurrentLane + (int)Math.Round(offset.x * right.x + offset.z * right.z);
+            int lane = LaneOf(player, c.transform.position);
             ahead.Add((distance, $"{distance,5:F1} {(lane >= 0 && lane <= 2 ? ((PlayerLane)lane).ToString() : "off road"),-8} {what}"));
         }
         var objects = game.MainController.PathController.PlatformObjectController;

@@ -112,8 +112,9 @@ namespace UnityEngine
             Time.Advance();
             FrameCount++;
             Input.BeginFrame();
-            Physics.Refresh(sObjects);
-            var behaviours = sObjects.Where(o => o.Running).SelectMany(o => o.mComponents.OfType<MonoBehaviour>()).ToList();
+            var running = sObjects.Where(o => o.Running).ToList();
+            Physics.Refresh(running);
+            var behaviours = running.SelectMany(o => o.mComponents.OfType<MonoBehaviour>()).ToList();
             foreach (var mb in behaviours.Where(b => !b.mStarted && b.mAwoken && b.enabled && b.gameObject.Running))
             {
                 mb.mStarted = true;
@@ -123,9 +124,9 @@ namespace UnityEngine
                 if (mb.enabled && mb.gameObject.Running) Messages.Send(mb, "Update");
             RunInvokes();
             RunCoroutines();
-            foreach (var animator in sObjects.Where(o => o.Running).SelectMany(o => o.mComponents.OfType<Animator>()).ToList())
+            foreach (var animator in running.SelectMany(o => o.mComponents.OfType<Animator>()))
                 if (animator.gameObject.Running) animator.Tick(Time.deltaTime);
-            Physics.Step(sObjects, sOverlaps);
+            Physics.Step(running, sOverlaps);
             Frame?.Invoke();
             sLoading?.Tick();
             Input.EndFrame();
@@ -350,18 +351,21 @@ namespace UnityEngine
     /// <summary>A scene load: progress climbs to 0.9 over frames, then waits for allowSceneActivation.</summary>
     public class AsyncOperation : YieldInstruction
     {
-        private const int Steps = 9;
+        private const int Steps = 30;
         private readonly string mScene;
         private int mStep;
+        private bool mActivating;
         internal AsyncOperation(string scene) { mScene = scene; }
         public bool allowSceneActivation { get; set; } = true;
         public bool isDone { get; private set; }
-        public float progress => mStep >= Steps ? 0.9f : 0.1f * mStep;
+        public float progress => mStep >= Steps ? 0.9f : 0.9f * mStep / Steps;
 
         internal void Tick()
         {
             if (mStep < Steps) { mStep++; return; }
             if (!allowSceneActivation || isDone) return;
+            // Activation takes one more frame, so the finished bar is seen before the scene changes.
+            if (!mActivating) { mActivating = true; return; }
             Engine.sLoading = null;
             SceneManager.LoadScene(mScene);
             isDone = true;

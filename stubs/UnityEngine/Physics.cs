@@ -20,12 +20,14 @@ namespace UnityEngine
             get
             {
                 var (c, s) = LocalBox;
+                Vector3 position = transform.position, scale = transform.lossyScale;
+                Quaternion rotation = transform.rotation;
                 var min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
                 var max = -min;
                 for (int i = 0; i < 8; i++)
                 {
                     var corner = c + new Vector3(s.x * ((i & 1) - 0.5f), s.y * (((i >> 1) & 1) - 0.5f), s.z * (((i >> 2) & 1) - 0.5f));
-                    var p = transform.TransformPoint(corner);
+                    var p = position + rotation * Vector3.Scale(scale, corner);
                     min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
                     max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
                 }
@@ -98,20 +100,20 @@ namespace UnityEngine
         internal static void Step(List<GameObject> objects, HashSet<(Collider, Collider)> overlaps)
         {
             var colliders = objects.Where(o => o.Running).SelectMany(o => o.mComponents.OfType<Collider>()).Where(c => c.enabled).ToList();
-            var triggers = colliders.Where(c => c.isTrigger).ToList();
+            var triggers = colliders.Where(c => c.isTrigger).Select(c => (collider: c, bounds: c.Bounds)).ToList();
             var movers = colliders.Where(c => c is CharacterController || c.GetComponent<Rigidbody>() != null).ToList();
-            var now = new HashSet<(Collider, Collider)>();
+            var now = new List<(Collider, Collider)>();
             foreach (var mover in movers)
             {
                 var a = mover.Bounds;
-                foreach (var trigger in triggers)
+                foreach (var (trigger, b) in triggers)
                 {
                     if (trigger == mover || Related(mover.transform, trigger.transform)) continue;
-                    var b = trigger.Bounds;
                     if (a.min.x < b.max.x && a.max.x > b.min.x && a.min.y < b.max.y && a.max.y > b.min.y && a.min.z < b.max.z && a.max.z > b.min.z)
                         now.Add((mover, trigger));
                 }
             }
+            // Messages go out in scene order, so a run repeats exactly.
             foreach (var pair in now.Where(p => !overlaps.Contains(p)).ToList())
             {
                 if (!pair.Item1.Active || !pair.Item2.Active) continue;
