@@ -313,7 +313,7 @@ public static class Scenes
         .AddState("Dead", 1f, "Idle", new DeadAnimationState())
         .AddState("LeftLane", 0.25f, "Run")
         .AddState("RightLane", 0.25f, "Run")
-        .AddState("FlyStart", 1f, "Fly", new FlyStartAnimationState())
+        .AddState("FlyStart", 2f, "Fly", new FlyStartAnimationState())
         .AddState("Fly", 0, null, new FlyingAnimationState())
         .AddState("FlyEnd", 0.5f, "Run", new FlyEndAnimationState())
         .AddState("LeftOnFly", 0.25f, "Fly")
@@ -337,7 +337,7 @@ public static class Scenes
         player.ShieldMaterial = materials[1];
 
         var magnet = Go("Magnet", go.transform);
-        Box(magnet, null, new Vector3(0, 0.5f, 3), new Vector3(3.5f, 2, 8));
+        Box(magnet, null, new Vector3(0, 0.5f, 3), new Vector3(5, 2, 8));
         magnet.AddComponent<Rigidbody>();
         player.BoostMagnet = magnet.AddComponent<BoostMagnet>();
         player.BoostMagnet.MagnetTransform = Go("MagnetPoint", go.transform, 0, 2.5f, 0).transform;
@@ -396,9 +396,11 @@ public static class Scenes
         paths.FlyGoldController.Groups = Enumerable.Range(0, 4).Select(i =>
         {
             var group = Go("SkyGolds" + i, paths.FlyGoldController.transform, 0, -1000, 0);
-            for (int p = 0; p < 8; p++)
-                Go("Point" + p, group.transform, (p / 3) % 3 - 1, 0, p * 2.5f).AddComponent<PointProperty>().ObjectType = IncludeObjectType.Gold;
-            Box(Go("Next", group.transform, 0, 0, 12), "FlyNextGold", Vector3.zero, new Vector3(3.2f, 4, 0.5f));
+            // The next group starts at this one's last gold, so the last gold lies on the middle lane.
+            var lanes = new[] { 0, 0, -1, -1, 1, 1, 0, 0 };
+            for (int p = 0; p < lanes.Length; p++)
+                Go("Point" + p, group.transform, lanes[p], 0, 2.5f + p * 2.5f).AddComponent<PointProperty>().ObjectType = IncludeObjectType.Gold;
+            Box(Go("Next", group.transform, 0, 0, 14), "FlyNextGold", Vector3.zero, new Vector3(3.2f, 4, 0.5f));
             return group.AddComponent<FlyGoldGroup>();
         }).ToList();
         return paths;

@@ -88,8 +88,8 @@ public sealed class Play : IDisposable
         int lane = (int)Props.CurrentLane;
         var swipePanel = Ui.HudPanel.SwipePanel;
         if (swipePanel.SwipeAvaiable && (!swipePanel.SuccessSwipe || lane == 1)) return "left";
-        if (Props.IsFly || Props.IsJumping || Props.IsSliding) return null;
-        var ahead = Ahead();
+        if (Props.IsJumping || Props.IsSliding || Props.IsStartingFly) return null;
+        var ahead = Ahead().Where(a => !Props.IsFly || a.what == "gold").ToList();
         bool Blocked(int l, float upTo) => ahead.Any(a => a.lane == l && a.what.StartsWith("obstacle") && a.distance > -0.6f && a.distance < upTo);
         string Toward(int l) => l < lane ? "left" : "right";
         foreach (var (d, l, what) in ahead.Where(a => a.lane == lane && a.what.StartsWith("obstacle")).OrderBy(a => a.distance))
