@@ -112,7 +112,6 @@ public sealed class Play : IDisposable
     public void Dispose()
     {
         Console.SetOut(sConsole);
-        File.WriteAllText("/tmp/play-" + System.Diagnostics.Process.GetCurrentProcess().Id + "-" + Time.time + ".txt", Output);
         File.Delete(PrefsFile);
     }
 }
