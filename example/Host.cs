@@ -105,6 +105,8 @@ public static class Host
                 .Select(c => c is Text t ? $"{t.name}=\"{t.text}\"" : $"{c.name}[{((Image)c).sprite.name}]");
             Console.WriteLine($"{field.Name}{(ui.CurrentUIPanel == panel ? " (current)" : "")}: {string.Join(", ", items)}");
         }
+        var eventSystem = Engine.SceneObjects.Select(o => o.GetComponent<UnityEngine.EventSystems.EventSystem>()).First(e => e != null);
+        Console.WriteLine($"drag threshold: {eventSystem.pixelDragThreshold} px at {Screen.dpi} dpi");
         var music = game.SoundManager.MusicAudioSource;
         Console.WriteLine($"music: {(music.isPlaying && music.volume > 0 ? music.clip.name : "silent")} (volume {music.volume:F2})");
         ShowPlayer(game);
