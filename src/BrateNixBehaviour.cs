@@ -7,14 +7,6 @@ using UnityEngine.UI;
 /// </summary>
 public class BrateNixBehaviour : MonoBehaviour
 {
-    #region Private Properties
-    private Animator mAnimator;
-    private MeshRenderer mMeshRenderer;
-    private CanvasGroup mCanvasGroup;
-    private Image mImage;
-    private RectTransform mRectTransform;
-    #endregion
-
     #region Custom Properties
     public GameManager GameManager { get; private set; }
 
@@ -28,69 +20,29 @@ public class BrateNixBehaviour : MonoBehaviour
     public Transform Transform { get { return transform; } }
 
     /// <summary>
-    /// The Animator of this GameObject, looked up on first use.
+    /// The Animator of this GameObject.
     /// </summary>
-    public Animator Animator
-    {
-        get
-        {
-            if (mAnimator == null)
-                mAnimator = GetComponent<Animator>();
-            return mAnimator;
-        }
-    }
+    public Animator Animator { get { return GetComponent<Animator>(); } }
 
     /// <summary>
-    /// The MeshRenderer of this GameObject, looked up on first use.
+    /// The MeshRenderer of this GameObject.
     /// </summary>
-    public MeshRenderer MeshRenderer
-    {
-        get
-        {
-            if (mMeshRenderer == null)
-                mMeshRenderer = GetComponent<MeshRenderer>();
-            return mMeshRenderer;
-        }
-    }
+    public MeshRenderer MeshRenderer { get { return GetComponent<MeshRenderer>(); } }
 
     /// <summary>
-    /// The CanvasGroup of this GameObject, looked up on first use.
+    /// The CanvasGroup of this GameObject.
     /// </summary>
-    public CanvasGroup CanvasGroup
-    {
-        get
-        {
-            if (mCanvasGroup == null)
-                mCanvasGroup = GetComponent<CanvasGroup>();
-            return mCanvasGroup;
-        }
-    }
+    public CanvasGroup CanvasGroup { get { return GetComponent<CanvasGroup>(); } }
 
     /// <summary>
-    /// The Image of this GameObject, looked up on first use.
+    /// The Image of this GameObject.
     /// </summary>
-    public Image Image
-    {
-        get
-        {
-            if (mImage == null)
-                mImage = GetComponent<Image>();
-            return mImage;
-        }
-    }
+    public Image Image { get { return GetComponent<Image>(); } }
 
     /// <summary>
-    /// The RectTransform of this GameObject, looked up on first use.
+    /// The RectTransform of this GameObject.
     /// </summary>
-    public RectTransform RectTransform
-    {
-        get
-        {
-            if (mRectTransform == null)
-                mRectTransform = GetComponent<RectTransform>();
-            return mRectTransform;
-        }
-    }
+    public RectTransform RectTransform { get { return GetComponent<RectTransform>(); } }
     #endregion
 
     #region Public Methods

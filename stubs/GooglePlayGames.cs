@@ -73,8 +73,6 @@ namespace GooglePlayGames
 
         class LocalUser : ILocalUser
         {
-            public bool authenticated { get; private set; }
-
             public string userName
             {
                 get { return "Player"; }
@@ -82,7 +80,6 @@ namespace GooglePlayGames
 
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = true;
                 if (callback != null) callback(true);
             }
         }

@@ -24,6 +24,7 @@ public class PanelTests
         Assert.Equal("MusicOff", settings.MusicButton.GetComponent<Image>().sprite.name);
         Assert.Equal("MusicOff", play.Ui.PausePanel.MusicButton.GetComponent<Image>().sprite.name);
         Assert.Equal(0f, sound.MusicAudioSource.volume);
+        Assert.Contains("[Sound] ButtonClick", play.Output);
         play.Do("tap SettingsPanel.EffectButton");
         Assert.Equal(1, PlayerPrefs.GetInt("EffectKey", 0));
         Assert.Equal("EffectOff", play.Ui.PausePanel.EffectButton.GetComponent<Image>().sprite.name);

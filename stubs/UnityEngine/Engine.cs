@@ -28,7 +28,6 @@ namespace UnityEngine
 
         internal static bool Building { get; private set; }
         public static bool QuitRequested { get; internal set; }
-        public static int FrameCount { get; private set; }
 
         /// <summary>The live objects of the open scene, roots first in creation order.</summary>
         public static IEnumerable<GameObject> SceneObjects => sObjects.Where(o => o.transform.parent == null).SelectMany(o => o.Hierarchy()).Where(o => o.mLive && !o.mDestroyed);
@@ -96,7 +95,6 @@ namespace UnityEngine
             sObjects = new List<GameObject>();
             sLoading = null;
             Time.Reset();
-            FrameCount = 0;
             QuitRequested = false;
             Application.targetFrameRate = -1;
             Input.Clear();
@@ -110,7 +108,6 @@ namespace UnityEngine
         public static void Step()
         {
             Time.Advance();
-            FrameCount++;
             Input.BeginFrame();
             var running = sObjects.Where(o => o.Running).ToList();
             Physics.Refresh(running);
@@ -143,7 +140,7 @@ namespace UnityEngine
             => sInvokes.Add(new PendingInvoke { Target = target, Method = method, Due = Time.time + time, Repeat = repeat });
 
         internal static void CancelInvokes(MonoBehaviour target, string method)
-            => sInvokes.RemoveAll(i => i.Target == (Object)target && (method == null || i.Method == method));
+            => sInvokes.RemoveAll(i => i.Target == (Object)target && i.Method == method);
 
         private static void RunInvokes()
         {
@@ -235,28 +232,16 @@ namespace UnityEngine
         internal IEnumerator Routine;
         internal string Name;
         private float mResumeAt = -1;
-        private Coroutine mWaitingFor;
-        internal bool Done { get; private set; }
-        internal bool Ready => (mWaitingFor == null || mWaitingFor.Done) && Time.time + 1e-5f >= mResumeAt;
+        internal bool Ready => Time.time + 1e-5f >= mResumeAt;
 
+        /// <summary>Runs to the next yield: null waits a frame, WaitForSeconds its seconds.</summary>
         internal void Resume()
         {
-            mWaitingFor = null;
-            mResumeAt = -1;
             if (!Routine.MoveNext()) { Stop(); return; }
-            switch (Routine.Current)
-            {
-                case WaitForSeconds wait: mResumeAt = Time.time + wait.mSeconds; break;
-                case Coroutine other: mWaitingFor = other; break;
-                case IEnumerator nested: mWaitingFor = Engine.StartCoroutine(Owner, nested, null); break;
-            }
+            mResumeAt = Routine.Current is WaitForSeconds wait ? Time.time + wait.mSeconds : -1;
         }
 
-        internal void Stop()
-        {
-            Done = true;
-            Engine.Remove(this);
-        }
+        internal void Stop() => Engine.Remove(this);
     }
 
     public static class Time

@@ -128,7 +128,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
-        public void CancelInvoke() => Engine.CancelInvokes(this, null);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
         public Coroutine StartCoroutine(string methodName)
@@ -144,8 +143,6 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
-        public int childCount => mChildren.Count;
-        public Transform GetChild(int index) => mChildren[index];
 
         public Transform parent { get => mParent; set => SetParent(value); }
 

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum CollisionFlags { None = 0, Below = 4 }
 
     public class Collider : Component
     {
@@ -45,13 +45,7 @@ namespace UnityEngine
         internal override (Vector3, Vector3) LocalBox => (center, size);
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2;
-        internal override (Vector3, Vector3) LocalBox => (center, new Vector3(radius * 2, height, radius * 2));
-    }
+    public class CapsuleCollider : Collider { }
 
     public class Rigidbody : Component { }
 

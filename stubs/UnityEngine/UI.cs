@@ -11,7 +11,6 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction> mListeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => mListeners.Add(call);
-        public void RemoveAllListeners() => mListeners.Clear();
         public void Invoke() { foreach (var call in mListeners.ToArray()) call(); }
     }
 }
@@ -34,7 +33,6 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, Color> mColors = new Dictionary<string, Color>();
         public Material(string name) { this.name = name; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Color GetColor(string name) => mColors.TryGetValue(name, out var c) ? c : Color.white;
         public void SetColor(string name, Color value) => mColors[name] = value;
     }
