@@ -109,9 +109,11 @@ public sealed class Play : IDisposable
         return hit || !Blocked(step, next.distance + 0.5f) ? Toward(step) : null;
     }
 
+    /// <summary>Ends the program; no script may have thrown (the engine logs such exceptions and goes on).</summary>
     public void Dispose()
     {
         Console.SetOut(sConsole);
         File.Delete(PrefsFile);
+        Assert.DoesNotContain("[Exception]", Output);
     }
 }
