@@ -35,8 +35,6 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1;
-        /// <summary>The state playing now (the first state until the animator first runs).</summary>
-        public string CurrentStateName => (mState ?? runtimeAnimatorController?.mStates.FirstOrDefault())?.Name;
 
         public void SetTrigger(string name) { if (!mTriggers.Contains(name)) mTriggers.Add(name); }
         public void ResetTrigger(string name) => mTriggers.Remove(name);

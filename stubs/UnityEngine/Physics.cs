@@ -54,7 +54,7 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2;
-        public float stepOffset { get; set; } = 0.3f;
+        private const float StepOffset = 0.3f;
         public bool isGrounded { get; private set; }
         internal override (Vector3, Vector3) LocalBox => (center, new Vector3(radius * 2, height, radius * 2));
 
@@ -71,7 +71,7 @@ namespace UnityEngine
             {
                 var b = solid.Bounds;
                 bool under = after.min.x < b.max.x && after.max.x > b.min.x && after.min.z < b.max.z && after.max.z > b.min.z;
-                if (under && b.max.y <= before.min.y + stepOffset && b.max.y >= after.min.y && (floor == null || b.max.y > floor))
+                if (under && b.max.y <= before.min.y + StepOffset && b.max.y >= after.min.y && (floor == null || b.max.y > floor))
                     floor = b.max.y;
             }
             if (floor == null) return CollisionFlags.None;
