@@ -79,9 +79,18 @@ public static class Host
         var field = panel.GetType().GetField(parts[1])?.GetValue(panel) as Component;
         var button = field != null ? field.GetComponent<Button>()
             : panel.GetComponentsInChildren<Button>(true).FirstOrDefault(b => b.name == parts[1]);
-        bool tapped = button != null && Engine.Tap(button);
+        bool tapped = button != null && Reachable(button) && Engine.Tap(button);
         if (tapped) Wait(0.05f);
         return tapped;
+    }
+
+    /// <summary>As Unity's raycast: not when the button or a parent is scaled to zero, nor under a shown panel later in the canvas.</summary>
+    static bool Reachable(Button button)
+    {
+        for (var t = button.transform; t != null; t = t.parent)
+            if (t.localScale.x == 0) return false;
+        var objects = Engine.SceneObjects.ToList();
+        return !objects.Skip(objects.IndexOf(button.gameObject)).Any(o => o.activeInHierarchy && o.GetComponent<UIPanel>() != null && o.GetComponent<CanvasGroup>().blocksRaycasts);
     }
 
     static void Show()

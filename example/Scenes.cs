@@ -316,8 +316,8 @@ public static class Scenes
         .AddState("FlyStart", 2f, "Fly", new FlyStartAnimationState())
         .AddState("Fly", 0, null, new FlyingAnimationState())
         .AddState("FlyEnd", 0.5f, "Run", new FlyEndAnimationState())
-        .AddState("LeftOnFly", 0.25f, "Fly")
-        .AddState("RightOnFly", 0.25f, "Fly");
+        .AddState("LeftOnFly", 0.25f, "Fly").From("Fly")
+        .AddState("RightOnFly", 0.25f, "Fly").From("Fly");
 
     static PlayerData BuildPlayer(string name, SwipeController swipe, Material[] materials)
     {
@@ -465,7 +465,7 @@ public static class Scenes
         Box(Go("Floor", go.transform), null, new Vector3(0, -0.5f, 7.5f), new Vector3(3.2f, 1, 15), false);
         Box(Go("SwipeTrigger", go.transform, 0, 0, 4), "SwipeTrigger", new Vector3(0, 3, 0), new Vector3(3.2f, 6, 0.5f));
         Box(Go("PathOnSide", go.transform, 0, 0, 11), "PathOnSide", new Vector3(0, 3, 0), new Vector3(3.2f, 6, 0.5f));
-        Box(Go("DeadWall", go.transform, 0, 0, 15.5f), "Dead", new Vector3(0, 1, 0), new Vector3(3.2f, 2, 0.5f));
+        Box(Go("DeadWall", go.transform, 0, 0, 15.5f), "Dead", new Vector3(0, 3, 0), new Vector3(3.2f, 6, 0.5f));
         // Lanes of a branch lie 12.5, 13.5 and 14.5 along z; a turn ends in the lane nearest the corner it turned at.
         junction.EndPositions = new[] { Point("LeftEnd", go, -1.6f, 13.5f), Point("RightEnd", go, 1.6f, 13.5f) };
         junction.TweenLeftEnd = Point("TurnLeft", go, -1, 12.5f, -90);

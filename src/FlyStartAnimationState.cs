@@ -10,7 +10,9 @@ public class FlyStartAnimationState : StateMachineBehaviour
 
     public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        animator.GetComponent<PlayerController>().PlayerStateMachine.ChangeState(PlayerState.Flying);
+        PlayerController player = animator.GetComponent<PlayerController>();
+        if (player.PlayerProperties.IsFly)
+            player.PlayerStateMachine.ChangeState(PlayerState.Flying);
     }
    
 }

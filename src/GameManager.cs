@@ -251,6 +251,7 @@ public class GameManager : BrateNixBehaviour
     {
         mTimerState = true;
         mTimerStartedValue = Time.time;
+        mTimerTotalPauseValue = 0;
     }
 
     public void PauseTimer(bool isPause)
@@ -399,6 +400,7 @@ public class GameManager : BrateNixBehaviour
             currentLink = androidShortLink;
         }
         var shareLink = "?text=" + WWW.EscapeURL(nameParameter + "\n" + currentLink + "\n");
+        leftApp = false;
         Application.OpenURL("twitter://" + shareLink );
         yield return new WaitForSeconds(1F);
         if (leftApp) //check leftApp flag , if true then the app left , then the App is issued successfully.
@@ -420,6 +422,7 @@ public class GameManager : BrateNixBehaviour
             currentLink = androidShortLink;
         }
         var shareLink = "?text=" + WWW.EscapeURL(nameParameter + "\n" + descriptionParam + "\nZorva’nın yepyeni oyunu Süt Peşinde\n" + currentLink + "\n’de seni bekliyor!");
+        leftApp = false;
         Application.OpenURL("twitter://" + shareLink);
         yield return new WaitForSeconds(1F);
         if (leftApp) //check leftApp flag , if true then the app left , then the App is issued successfully.

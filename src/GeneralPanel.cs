@@ -12,6 +12,7 @@ public class GeneralPanel:UIPanel
     private Tween mTweenStatistics;
     private Tween mTweenScoreboard;
     private Tween mTweenSettings;
+    private UIPanel mTransientPanel;
     #endregion
 
     #region Custom Properties
@@ -113,6 +114,7 @@ public class GeneralPanel:UIPanel
     /// </summary>
     public override void ShowPanel()
     {
+        mTransientPanel = UIManager.CurrentUIPanel;
         base.ShowPanel();
 
         // The privacy colours are reapplied on every showing.
@@ -138,6 +140,7 @@ public class GeneralPanel:UIPanel
     public override void HidePanel()
     {
         base.HidePanel();
+        UIManager.SetCurrentUIPanel(mTransientPanel);
         // Tweens are killed before the scale is zeroed, so a running pop-in cannot grow a button
         // after the panel hides.
         mTweenStatistics.Kill();

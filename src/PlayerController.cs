@@ -546,6 +546,7 @@ public class PlayerController : BrateNixBehaviour
     public void RestartGame()
     {
         GameManager.BoostManager.ClearFruits();
+        BoostStateMachine.StopBoost();
         PlayerPathPositions = new Vector3(-1, 0, 1.0f);
         PlayerGraphic.localScale = mCharInitialScale;
         MainController.PathController.RestartGame();

@@ -251,6 +251,10 @@ public class SoundManager : BrateNixBehaviour
 
     public void OpenVolumeDelayed()
     {
+        mCurrentMusic = Music.InGame;
+        if (!mIsMusicOn)
+            return;
+
         PlayMusic(Music.InGame);
         SetMusicVolume(1f);
     }

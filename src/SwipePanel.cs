@@ -41,6 +41,7 @@ public class SwipePanel : UIPanel
     public override void HidePanel()
     {
         base.HidePanel();
+        UIManager.SetCurrentUIPanel(UIManager.HudPanel);
         SwipeAvaiable = false;
         SuccessSwipe = false;
     }

@@ -74,7 +74,7 @@ public class BoostTests
         using var play = new Play(1).StartRun();
         Assert.True(play.Steer(() => play.Game.BoostManager.BoostActivated, 60, "Banana fruit"));
         Assert.Equal("FlyStart", play.State);
-        play.Do("wait 1.2");
+        play.Do("wait 0.3", play.Props.CurrentLane == PlayerLane.Right ? "swipe left" : "swipe right", "wait 0.85");
         Assert.Equal("Flying", play.State);
         Assert.Equal(4f, play.Player.transform.position.y, 1);
         int coins = play.Game.GameData.CoinCollected;

@@ -105,7 +105,7 @@ public class MenuTests
     [Fact]
     public void EscapeRouting_GoesToTheCurrentPanelsHandler()
     {
-        using var play = new Play().ToMenu().Do("tap MainMenuPanel.GeneralButton", "tap GeneralPanel.StatisticsButton");
+        using var play = new Play().ToMenu().Do("tap MainMenuPanel.GeneralButton", "wait 0.6", "tap GeneralPanel.StatisticsButton");
         Assert.Same(play.Ui.StatisticsPanel, play.Ui.CurrentUIPanel);
         play.Do("key escape");
         Assert.False(Play.Shown(play.Ui.StatisticsPanel));
@@ -113,6 +113,8 @@ public class MenuTests
         play.Do("key escape");
         Assert.False(Play.Shown(play.Ui.GeneralPanel));
         Assert.False(Engine.QuitRequested);
+        play.Do("key escape");
+        Assert.True(Engine.QuitRequested);
     }
 
     [Fact]

@@ -6,9 +6,9 @@ using Xunit;
 
 public class PanelTests
 {
-    static Play DeadAfterARun(int seed = 1)
+    static Play DeadAfterARun(int seed = 1, params string[] commands)
     {
-        var play = new Play(seed).StartRun();
+        var play = new Play(seed).StartRun().Do(commands);
         Assert.True(play.Steer(() => play.State == "Dead", 30, hit: true));
         play.Do("wait 1.5");
         return play;
@@ -17,33 +17,33 @@ public class PanelTests
     [Fact]
     public void MusicAndEffectToggles_FlipSaveSwapIconsOnBothPanelsAndSilence()
     {
-        using var play = new Play().ToMenu().Do("tap MainMenuPanel.GeneralButton", "tap GeneralPanel.SettingsButton", "tap SettingsPanel.MusicButton", "wait 1.1");
+        using var play = new Play().ToMenu().Do("tap MainMenuPanel.GeneralButton", "wait 0.6", "tap GeneralPanel.SettingsButton", "tap SettingsPanel.EffectButton");
         var settings = play.Ui.SettingsPanel;
         var sound = play.Game.SoundManager;
+        Assert.Equal(1, PlayerPrefs.GetInt("EffectKey", 0));
+        Assert.Equal("EffectOff", play.Ui.PausePanel.EffectButton.GetComponent<Image>().sprite.name);
+        Assert.Contains("[Sound] ButtonClick", play.Output);
+        int clicks = play.Output.Split("[Sound] ButtonClick").Length;
+        play.Do("tap SettingsPanel.BackButton", "key escape", "tap MainMenuPanel.StartButton", "key escape", "wait 0.75", "tap PausePanel.MusicButton",
+            "tap PausePanel.ContinueButton", "wait 3");
         Assert.Equal(1, PlayerPrefs.GetInt("MusicKey", 0));
         Assert.Equal("MusicOff", settings.MusicButton.GetComponent<Image>().sprite.name);
         Assert.Equal("MusicOff", play.Ui.PausePanel.MusicButton.GetComponent<Image>().sprite.name);
-        Assert.Equal(0f, sound.MusicAudioSource.volume);
-        Assert.Contains("[Sound] ButtonClick", play.Output);
-        play.Do("tap SettingsPanel.EffectButton");
-        Assert.Equal(1, PlayerPrefs.GetInt("EffectKey", 0));
-        Assert.Equal("EffectOff", play.Ui.PausePanel.EffectButton.GetComponent<Image>().sprite.name);
-        int clicks = play.Output.Split("[Sound] ButtonClick").Length;
-        play.Do("tap SettingsPanel.BackButton", "key escape", "tap MainMenuPanel.StartButton", "wait 3");
         Assert.Equal(clicks, play.Output.Split("[Sound] ButtonClick").Length);
         Assert.DoesNotContain("[Sound] StarCollect", play.Output);
         Assert.Equal(0f, sound.MusicAudioSource.volume);
-        play.Do("tap HudPanel.PauseButton", "tap PausePanel.MusicButton", "wait 1.1");
+        play.Do("tap HudPanel.PauseButton", "wait 0.75", "tap PausePanel.MusicButton", "wait 1.1");
         Assert.Equal(0, PlayerPrefs.GetInt("MusicKey", 1));
         Assert.Equal("MusicOn", settings.MusicButton.GetComponent<Image>().sprite.name);
         Assert.Equal(1f, sound.MusicAudioSource.volume);
+        Assert.Equal("InGameMusic", sound.MusicAudioSource.clip.name);
         Assert.True(sound.MusicAudioSource.isPlaying);
     }
 
     [Fact]
     public void GeneralMenu_OpensSettingsStatisticsScoreboardAndTheTermsLink_BackCloses()
     {
-        using var play = new Play().ToMenu().Do("tap MainMenuPanel.GeneralButton");
+        using var play = new Play().ToMenu().Do("tap MainMenuPanel.GeneralButton", "wait 0.6");
         var general = play.Ui.GeneralPanel;
         Assert.True(Play.Shown(general));
         play.Do("tap GeneralPanel.SettingsButton");
@@ -63,7 +63,7 @@ public class PanelTests
     {
         using var play = DeadAfterARun();
         var data = play.Game.GameData;
-        play.Do("tap FinishGamePanel.GeneralButton", "tap GeneralPanel.StatisticsButton");
+        play.Do("tap FinishGamePanel.GeneralButton", "wait 0.6", "tap GeneralPanel.StatisticsButton");
         var statistics = play.Ui.StatisticsPanel;
         var best = TimeSpan.FromSeconds(data.BestPlayedTime);
         var total = TimeSpan.FromSeconds(data.TotalPlayedTime);
@@ -77,7 +77,7 @@ public class PanelTests
     [Fact]
     public void PrivacyScreen_ScrollsToTop_BackOrEscapeReturnsToTheCurrentPanel()
     {
-        using var play = new Play().ToMenu().Do("tap MainMenuPanel.GeneralButton", "tap GeneralPanel.SettingsButton");
+        using var play = new Play().ToMenu().Do("tap MainMenuPanel.GeneralButton", "wait 0.6", "tap GeneralPanel.SettingsButton");
         var privacy = play.Ui.PrivacyPanel;
         privacy.Scrollbar.value = 0.3f;
         play.Do("tap SettingsPanel.PrivacyPolicyButton");
@@ -94,7 +94,7 @@ public class PanelTests
     [Fact]
     public void Sharing_OpensUrlsWithTheRunsNumbers_TwitterFallsBackToTheWeb()
     {
-        using var play = DeadAfterARun();
+        using var play = DeadAfterARun(1, "pause", "resume", "key escape");
         var finish = play.Ui.FinishGamePanel;
         play.Do("wait 3", "tap FinishGamePanel.FacebookButton");
         Assert.Contains($"[OpenURL] https://www.facebook.com/sharer/sharer.php?description={finish.PlayedMinutes}dk {finish.PlayedSeconds} sn {finish.CoinCountText.text} altın!", play.Output);
@@ -117,7 +117,7 @@ public class PanelTests
         Assert.Contains("Google Play login is success ? : True", play.Output);
         int best = (int)play.Game.GameData.BestPlayedTime;
         Assert.Contains($"The score {best} was sent successfully", play.Output);
-        play.Do("tap FinishGamePanel.GeneralButton", "tap GeneralPanel.ScoreBoardButton");
+        play.Do("tap FinishGamePanel.GeneralButton", "wait 0.6", "tap GeneralPanel.ScoreBoardButton");
         Assert.Contains($"Leaderboard GOOGLE_PLAY_LEADERBOARD_ID: Player {best}", play.Output);
     }
 

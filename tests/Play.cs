@@ -36,7 +36,12 @@ public sealed class Play : IDisposable
 
     public Play Do(params string[] commands)
     {
-        foreach (var command in commands) Assert.True(Host.Execute(command), command);
+        foreach (var command in commands)
+        {
+            int from = mOutput.GetStringBuilder().Length;
+            Assert.True(Host.Execute(command), command);
+            Assert.DoesNotContain("cannot tap", Output.Substring(from));
+        }
         return this;
     }
 

@@ -71,6 +71,12 @@ public class RunTests
         float x = play.Player.transform.position.x;
         Assert.True(play.Steer(() => play.Player.transform.position.x < x - 20, 5));
         Assert.Equal(270f, paths.ActivatedPaths.OrderBy(p => p.Index).Last().transform.eulerAngles.y, 1);
+
+        using var flying = new Play(17).StartRun();
+        Assert.True(flying.Steer(() => flying.Props.IsFly, 60, "Banana fruit"));
+        flying.Do("wait 6");
+        Assert.Equal("Dead", flying.State);
+        Assert.True(Play.Shown(flying.Ui.FinishGamePanel));
     }
 
     [Fact]
@@ -124,11 +130,17 @@ public class RunTests
     }
 
     [Fact]
-    public void Restart_FromFinishScreen_NewRunFromTheStartWithZeroCoinsOnEasy()
+    public void Restart_FromFinishScreen_NewRunFromTheStartWithZeroCoinsOnEasyAndNoBoost()
     {
-        using var play = new Play().StartRun().Do("key escape", "wait 21", "key escape");
+        using var play = new Play(2).StartRun();
+        Assert.True(play.Steer(() => play.Game.BoostManager.BoostActivated, 60, "Strawberry fruit"));
+        play.Do("key escape", "wait 21", "key escape");
         Assert.True(play.Steer(() => play.State == "Dead", 30, hit: true));
-        play.Do("wait 1.5", "tap FinishGamePanel.RestartButton");
+        play.Do("wait 1.5");
+        Assert.True(play.Game.BoostManager.BoostActivated);
+        play.Do("tap FinishGamePanel.RestartButton");
+        Assert.False(play.Game.BoostManager.BoostActivated);
+        Assert.False(play.Player.BoostMagnet.MagnetActive);
         Assert.True(Play.Shown(play.Ui.HudPanel));
         Assert.False(Play.Shown(play.Ui.FinishGamePanel));
         Assert.Equal("0", play.Ui.HudPanel.CollectedGoldText.text);
@@ -136,6 +148,13 @@ public class RunTests
         Assert.Equal(2f, play.Player.transform.position.z, 1);
         play.Do("wait 1.5");
         Assert.Equal("Run", play.State);
+
+        using var rising = new Play(1).StartRun();
+        Assert.True(rising.Steer(() => rising.Game.BoostManager.BoostActivated, 60, "Banana fruit"));
+        rising.Do("key escape", "wait 0.7", "tap PausePanel.RestartButton", "wait 0.5");
+        Assert.Equal("PrepareRun", rising.State);
+        Assert.False(rising.Game.BoostManager.BoostActivated);
+        Assert.False(rising.Props.IsFly);
     }
 
     [Fact]
@@ -156,9 +175,17 @@ public class RunTests
         Assert.True(play.Game.IsGamePaused);
         play.Do("tap PausePanel.GeneralButton");
         Assert.True(Play.Shown(play.Ui.GeneralPanel));
-        play.Do("key escape", "tap PausePanel.RestartButton", "wait 1.2");
+        play.Do("tap GeneralPanel.BackButton", "key escape");
+        Assert.False(play.Game.IsGamePaused);
+        var paths = play.Game.MainController.PathController;
+        Assert.True(play.Steer(() => paths.CurrentPathRotation != 0, 60));
+        play.Do("key escape");
+        Assert.True(play.Game.IsGamePaused);
+        play.Do("wait 10", "tap PausePanel.RestartButton");
+        float restarted = Time.time;
+        play.Do("wait 1.2");
         Assert.Equal("Run", play.State);
         Assert.True(play.Steer(() => play.State == "Dead", 30, hit: true));
-        Assert.True(play.Game.GameData.BestPlayedTime < Time.time - 5);
+        Assert.Equal(Time.time - restarted, play.Game.GameData.BestPlayedTime, 0.2f);
     }
 }

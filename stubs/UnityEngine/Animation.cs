@@ -1,5 +1,6 @@
 // Stand-in for Unity's Animator (UnityEngine): named states with a length, the state that follows,
-// triggers that move to the state of the same name, and StateMachineBehaviour enter/exit callbacks.
+// triggers that move to the state of the same name (from any state, or only from the states the host names:
+// such a trigger stays set until it can be taken), and StateMachineBehaviour enter/exit callbacks.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -16,12 +17,19 @@ namespace UnityEngine
     /// <summary>The host's controller: states with a length in seconds (0: loops) and the state that follows.</summary>
     public class RuntimeAnimatorController
     {
-        internal class State { public string Name, Next; public float Length; public StateMachineBehaviour[] Behaviours; }
+        internal class State { public string Name, Next; public string[] From; public float Length; public StateMachineBehaviour[] Behaviours; }
         internal readonly List<State> mStates = new List<State>();
 
         public RuntimeAnimatorController AddState(string name, float length = 0, string next = null, params StateMachineBehaviour[] behaviours)
         {
             mStates.Add(new State { Name = name, Length = length, Next = next, Behaviours = behaviours });
+            return this;
+        }
+
+        /// <summary>The state added last is entered by its trigger only from these states.</summary>
+        public RuntimeAnimatorController From(params string[] states)
+        {
+            mStates[^1].From = states;
             return this;
         }
         internal State Find(string name) => mStates.FirstOrDefault(s => s.Name == name);
@@ -44,7 +52,7 @@ namespace UnityEngine
             if (runtimeAnimatorController == null || speed == 0 || !enabled) return;
             if (mState == null) Enter(runtimeAnimatorController.mStates.First());
             mTriggers.RemoveAll(t => t == mState.Name);
-            var trigger = mTriggers.LastOrDefault(t => runtimeAnimatorController.Find(t) != null);
+            var trigger = mTriggers.LastOrDefault(t => runtimeAnimatorController.Find(t) is { } s && (s.From == null || s.From.Contains(mState.Name)));
             if (trigger != null)
             {
                 mTriggers.Remove(trigger);
