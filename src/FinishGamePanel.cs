@@ -127,7 +127,7 @@ public class FinishGamePanel:UIPanel
         // LastPlayedTime is in seconds. Example: 125 gives 2 minutes and 5 seconds.
         TimeSpan ts = TimeSpan.FromSeconds(UIManager.GameManager.GameData.LastPlayedTime);
         // Kept in fields because the Facebook share sends the same minutes and seconds.
-        PlayedMinutes = ts.Minutes;
+        PlayedMinutes = (int)ts.TotalMinutes;
         PlayedSeconds = ts.Seconds;
         PlayedTimeText.text = string.Format(Localization.Localize("ID_DkSnPlayed"), PlayedMinutes, PlayedSeconds);
     }

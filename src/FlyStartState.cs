@@ -39,6 +39,7 @@ public class FlyStartState : IPlayerState
         PlayerController.Jetpack.SetActive(true);
         PlayerController.PlayerShadow.enabled = false;
         mTimer = 0f;
+        mStartYPosition = PlayerController.transform.position.y;
         SetCharacterCollider();
         Debug.Log("FlyStartState.Enter");
     }

@@ -44,10 +44,12 @@ public class HudPanel : UIPanel
 
     private void OnDestroy()
     {
-        if (UIManager != null && UIManager.MainController != null && UIManager.MainController.PlayerController != null)
+        if (UIManager != null && UIManager.MainController != null)
         {
             UIManager.MainController.OnCollectGold -= OnCollectGold;
         }
+        if (UIManager != null && UIManager.GameManager != null)
+            OnDestory();
     }
 
     public override void ShowPanel()

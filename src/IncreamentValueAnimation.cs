@@ -40,6 +40,7 @@ public class IncreamentValueAnimation : MonoBehaviour
         mStartValue = startValue;
         mEndValue = endValue;
         mStartAnimation = true;
+        mStartAnimationTime = Time.realtimeSinceStartup;
 
         mSoundManager = sndManager;
 

@@ -95,12 +95,13 @@ public class PathArray
             var milks= path.Points.Where(o => o.ObjectType == IncludeObjectType.Boost).ToList();
             if (milks != null && milks.Count > 0)
             {
-                mMilkList = mPathController.PlatformObjectController.GetBoost(milks.Count);
-                if (mMilkList != null)
+                List<FruitObject> fruits = mPathController.PlatformObjectController.GetBoost(milks.Count);
+                if (fruits != null)
                 {
+                    mMilkList.AddRange(fruits);
                     for (int i = 0; i < milks.Count; i++)
                     {
-                        FruitObject milk = mMilkList[i];
+                        FruitObject milk = fruits[i];
 
                         milk.ActiveObject(mPathController.PlatformObjectController.IncreaseBoostIndex());
                         milk.transform.SetParent(path.transform);
@@ -116,6 +117,7 @@ public class PathArray
     public void DisableMilks()
     {
         mMilkList.ForEach(o => o.DisableObject());
+        mMilkList.Clear();
     }
 
     public void SetPathObjects(PathProperty path)

@@ -96,6 +96,7 @@ public class PathProperty : BrateNixBehaviour
     public virtual void PassiveMode()
     {
         ObjectStatus = ObjectStatus.Disabled;
+        mEnviroments.Clear();
         transform.position = new Vector3(0, -900, 0);
         PlayerLeftPath();
     }

@@ -40,7 +40,7 @@ public class PathSideProperty : PathProperty
         cornerL.ObjectStatus = ObjectStatus.Activated;
         cornerL.transform.SetParent(LeftCornerPoint.parent);
         cornerL.transform.position = LeftCornerPoint.transform.position;
-        cornerL.transform.eulerAngles = new Vector3(0, 0 + RightCornerPoint.eulerAngles.y, 0);
+        cornerL.transform.eulerAngles = new Vector3(0, 0 + LeftCornerPoint.eulerAngles.y, 0);
 
         var oppositeEnvirement = mPathController.PlatformObjectController.GetEnvironmentRandom(1, EnviromentType.Opposite);
         mEnviroments2.AddRange(oppositeEnvirement);

@@ -135,7 +135,7 @@ public class SoundManager : BrateNixBehaviour
             }
         }
 
-        if(this.MainController != null && this.MainController.PlayerController != null)
+        if(this.MainController != null)
         {
             this.MainController.OnCollectGold -= OnCollectGold;
            

@@ -83,17 +83,16 @@ public class StatisticsPanel : UIPanel
     private void FillTexts()
     {
         BestGameGold.text = this.UIManager.GameManager.GameData.BestCoinTotal.ToString();
-        // Only the minute and second parts are shown. For example, 3725 seconds gives 2 and 5, and
-        // the whole hour does not appear.
+        // Whole hours count as minutes. For example, 3725 seconds gives 62 and 5.
         TimeSpan t = TimeSpan.FromSeconds(this.UIManager.GameManager.GameData.BestPlayedTime);
-        int minute = t.Minutes;
+        int minute = (int)t.TotalMinutes;
         int second = t.Seconds;
         // The localized format receives minute as {0} and second as {1}.
         BestGameTime.text = string.Format(Localization.Localize("ID_StatisticTime"), minute, second);
 
         GameTotalGold.text = this.UIManager.GameManager.GameData.CoinTotal.ToString();
         TimeSpan t1 = TimeSpan.FromSeconds(this.UIManager.GameManager.GameData.TotalPlayedTime);
-        int minute1 = t1.Minutes;
+        int minute1 = (int)t1.TotalMinutes;
         int second1 = t1.Seconds;
         GameTotalTime.text = string.Format(Localization.Localize("ID_StatisticTime"), minute1, second1);
     }

@@ -72,8 +72,12 @@ public class BoostTests
     public void Fly_RisesCollectsSkyGoldsAndLandsOnARefilledRoad()
     {
         using var play = new Play(1).StartRun();
-        Assert.True(play.Steer(() => play.Game.BoostManager.BoostActivated, 60, "Banana fruit"));
+        Assert.True(play.Steer(() => play.Game.GameData.BananaCount == 2, 60, "Banana fruit"));
+        play.Do("wait 0.3");
+        Assert.True(play.Steer(() => play.Ahead().Any(a => a.what == "Banana fruit" && a.lane == (int)play.Props.CurrentLane && a.distance is > 0 and < 1.4f), 10, "Banana fruit"));
+        play.Do("swipe up", "wait 0.1");
         Assert.Equal("FlyStart", play.State);
+        Assert.True(play.Player.transform.position.y > 0.9f);
         play.Do("wait 0.3", play.Props.CurrentLane == PlayerLane.Right ? "swipe left" : "swipe right", "wait 0.85");
         Assert.Equal("Flying", play.State);
         Assert.Equal(4f, play.Player.transform.position.y, 1);

@@ -63,14 +63,16 @@ public class PanelTests
     {
         using var play = DeadAfterARun();
         var data = play.Game.GameData;
+        data.BestPlayedTime += 3600;
+        data.TotalPlayedTime += 3600;
         play.Do("tap FinishGamePanel.GeneralButton", "wait 0.6", "tap GeneralPanel.StatisticsButton");
         var statistics = play.Ui.StatisticsPanel;
         var best = TimeSpan.FromSeconds(data.BestPlayedTime);
         var total = TimeSpan.FromSeconds(data.TotalPlayedTime);
         Assert.Equal(data.BestCoinTotal.ToString(), statistics.BestGameGold.text);
         Assert.Equal(data.CoinTotal.ToString(), statistics.GameTotalGold.text);
-        Assert.Equal($"{best.Minutes} dk {best.Seconds} sn", statistics.BestGameTime.text);
-        Assert.Equal($"{total.Minutes} dk {total.Seconds} sn", statistics.GameTotalTime.text);
+        Assert.Equal($"{(int)best.TotalMinutes} dk {best.Seconds} sn", statistics.BestGameTime.text);
+        Assert.Equal($"{(int)total.TotalMinutes} dk {total.Seconds} sn", statistics.GameTotalTime.text);
         Assert.True(data.BestCoinTotal > 0 && data.TotalPlayedTime > 5);
     }
 

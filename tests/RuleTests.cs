@@ -156,7 +156,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void Timings_FadeIsLinearAfterItsDelay_CounterStepsToItsEndAndZeroWaitsForStop_BlinkEndsAfterItsCycles()
+    public void Timings_FadeIsLinearAfterItsDelay_CounterStepsToItsEndAfterItsDelayAndZeroWaitsForStop_BlinkEndsAfterItsCycles()
     {
         using var play = new Play().StartRun();
         var fade = play.Ui.FinishGamePanel.CongratulationsFadeIn;
@@ -174,6 +174,8 @@ public class RuleTests
         var text = play.Ui.FinishGamePanel.CoinCountText;
         counter.StartAnimation(0, 5, play.Game.SoundManager);
         play.Do("wait 0.5");
+        Assert.Equal("0", text.text);
+        play.Do("wait 1");
         Assert.InRange(int.Parse(text.text), 1, 4);
         play.Do("wait 1");
         Assert.Equal("5", text.text);
