@@ -55,11 +55,11 @@ public class FlyGoldController : MonoBehaviour
 	{
 		group.ObjectStatus = ObjectStatus.Activated;
 		var goldPoints = group.GetComponentsInChildren<PointProperty>();
-		var gollects = mPlayerController.MainController.PathController.PlatformObjectController.GetGolds(goldPoints.Length);
+		var golds = mPlayerController.MainController.PathController.PlatformObjectController.GetGolds(goldPoints.Length);
 
 		for (int index = 0; index < goldPoints.Length; index++)
 		{
-			var gold = gollects[index];
+			var gold = golds[index];
 			var goldPoint = goldPoints[index];
 
 			float delay = index * 0.15f;

@@ -215,8 +215,8 @@ public class PlatformObjectController : MonoBehaviour
             int fruitCount = fruits.Count;
             if (fruitCount != count)
             {
-                int frtCount = count - fruitCount; ;
-                var newFruits = FruitList.OrderBy(o => o.Index).Where(o => o.ObjectStatus == ObjectStatus.Activated && activatedFruits.Contains(o.FruitType)).Take(frtCount).ToList();
+                int missingCount = count - fruitCount;
+                var newFruits = FruitList.OrderBy(o => o.Index).Where(o => o.ObjectStatus == ObjectStatus.Activated && activatedFruits.Contains(o.FruitType)).Take(missingCount).ToList();
                 fruits.AddRange(newFruits);
             }
         }
@@ -230,8 +230,8 @@ public class PlatformObjectController : MonoBehaviour
         int envCount = envs.Count;
         if (envCount != count)
         {
-            int enviromentCount = count - envCount; ;
-            var newEnv = EnvironmentList.Where(o => o.ObjectStatus == ObjectStatus.Activated && o.EnviromentType == enviromentType).Take(enviromentCount).ToList();
+            int missingCount = count - envCount;
+            var newEnv = EnvironmentList.Where(o => o.ObjectStatus == ObjectStatus.Activated && o.EnviromentType == enviromentType).Take(missingCount).ToList();
             envs.AddRange(newEnv);
         }
         return envs;

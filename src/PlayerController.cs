@@ -241,23 +241,23 @@ public class PlayerController : BrateNixBehaviour
     // set onside side lane X or Z
     private void SetLane()
     {
-        Vector3 a = Transform.position;
+        Vector3 position = Transform.position;
         switch (mPlayerSideDirectionType)
         {
             case PlayerSideDirectionType.PosX:
-                a = new Vector3(mRotationTarget.position.x, Transform.position.y,Transform.position.z);
+                position = new Vector3(mRotationTarget.position.x, Transform.position.y,Transform.position.z);
                 break;
             case PlayerSideDirectionType.PosZ:
-                a = new Vector3(Transform.position.x, Transform.position.y,mRotationTarget.position.z);
+                position = new Vector3(Transform.position.x, Transform.position.y,mRotationTarget.position.z);
                 break;
             case PlayerSideDirectionType.NegX:
-                a = new Vector3(mRotationTarget.position.x, Transform.position.y,Transform.position.z);
+                position = new Vector3(mRotationTarget.position.x, Transform.position.y,Transform.position.z);
                 break;
             case PlayerSideDirectionType.NegZ:
-                a = new Vector3(Transform.position.x, Transform.position.y,mRotationTarget.position.z);
+                position = new Vector3(Transform.position.x, Transform.position.y,mRotationTarget.position.z);
                 break;
         }
-        Transform.position = a;
+        Transform.position = position;
         mIsStartLaneGet = false;
     }
 
@@ -474,7 +474,7 @@ public class PlayerController : BrateNixBehaviour
 
     public void ChangeRotationOnPath(Collider col = null)
     {
-        bool a = false;
+        bool isTurning = false;
         PathSideProperty pathSideProperty = col.GetComponentInParent<PathSideProperty>();
         switch (PlayerProperties.CurrentLane)
         {
@@ -482,7 +482,7 @@ public class PlayerController : BrateNixBehaviour
             case PlayerLane.Left:
                 PlayerProperties.PathRotationType = PathRotationType.Left;
                 mRotationTarget = pathSideProperty.TweenLeftEnd;
-                a = true;
+                isTurning = true;
                 MainController.PathController.TurnOnSidePath(PathSideType.Left);
                 break;
             // 90 degree straight 
@@ -492,12 +492,12 @@ public class PlayerController : BrateNixBehaviour
             case PlayerLane.Right:
                 PlayerProperties.PathRotationType = PathRotationType.Right;
                 mRotationTarget = pathSideProperty.TweenRightEnd;
-                a = true;
+                isTurning = true;
                 MainController.PathController.TurnOnSidePath(PathSideType.Right);
                 break;
                 
         }
-        if (a)
+        if (isTurning)
         {
             PlayerProperties.PlayerRotationValue += (int) PlayerProperties.PathRotationType;
             mIsRotationChanging = true;
@@ -599,23 +599,23 @@ public class PlayerController : BrateNixBehaviour
 
     public void SetPlayerPathPositions()
     {
-        var   a       = 0f;
-        var   b       = 0f;
-        var   c       = 0f;
+        var leftLane = 0f;
+        var middleLane = 0f;
+        var rightLane = 0f;
         switch (mPlayerSideDirectionType)
         {
             case PlayerSideDirectionType.PosX :
                 if (PlayerProperties.CurrentLane == PlayerLane.Left)
                 {
-                    a = transform.position.x;
-                    b = transform.position.x + 1f;
-                    c = transform.position.x + 2f;
+                    leftLane = transform.position.x;
+                    middleLane = transform.position.x + 1f;
+                    rightLane = transform.position.x + 2f;
                 }
                 else
                 {
-                a = transform.position.x - 2f;
-                b = transform.position.x - 1f;
-                c = transform.position.x;
+                leftLane = transform.position.x - 2f;
+                middleLane = transform.position.x - 1f;
+                rightLane = transform.position.x;
                 }
                 mDirectionX = 1;
                 mDirectionZ = 0;
@@ -623,15 +623,15 @@ public class PlayerController : BrateNixBehaviour
             case PlayerSideDirectionType.PosZ :
                 if (PlayerProperties.CurrentLane == PlayerLane.Left)
                 {
-                    a = transform.position.z;
-                    b = transform.position.z - 1f;
-                    c = transform.position.z - 2f;
+                    leftLane = transform.position.z;
+                    middleLane = transform.position.z - 1f;
+                    rightLane = transform.position.z - 2f;
                 }
                 else
                 {
-                    a = transform.position.z + 2f;
-                    b = transform.position.z + 1f;
-                    c = transform.position.z;
+                    leftLane = transform.position.z + 2f;
+                    middleLane = transform.position.z + 1f;
+                    rightLane = transform.position.z;
                 }
                 mDirectionX = 0;
                 mDirectionZ = 1;
@@ -639,15 +639,15 @@ public class PlayerController : BrateNixBehaviour
             case PlayerSideDirectionType.NegX :
                 if (PlayerProperties.CurrentLane == PlayerLane.Left)
                 {
-                    a = transform.position.x;
-                    b = transform.position.x - 1f;
-                    c = transform.position.x - 2f;
+                    leftLane = transform.position.x;
+                    middleLane = transform.position.x - 1f;
+                    rightLane = transform.position.x - 2f;
                 }
                 else
                 {
-                    a = transform.position.x + 2f;
-                    b = transform.position.x + 1f;
-                    c = transform.position.x;
+                    leftLane = transform.position.x + 2f;
+                    middleLane = transform.position.x + 1f;
+                    rightLane = transform.position.x;
                 }
                 mDirectionX = 1;
                 mDirectionZ = 0;
@@ -655,21 +655,21 @@ public class PlayerController : BrateNixBehaviour
             case PlayerSideDirectionType.NegZ :
                 if (PlayerProperties.CurrentLane == PlayerLane.Left)
                 {
-                    a = transform.position.z;
-                    b = transform.position.z + 1f;
-                    c = transform.position.z + 2f;
+                    leftLane = transform.position.z;
+                    middleLane = transform.position.z + 1f;
+                    rightLane = transform.position.z + 2f;
                 }
                 else
                 {
-                    a = transform.position.z - 2f;
-                    b = transform.position.z - 1f;
-                    c = transform.position.z;
+                    leftLane = transform.position.z - 2f;
+                    middleLane = transform.position.z - 1f;
+                    rightLane = transform.position.z;
                 }
                 mDirectionX = 0;
                 mDirectionZ = 1;
                 break;
         }
-        PlayerPathPositions = new Vector3(a, b, c);
+        PlayerPathPositions = new Vector3(leftLane, middleLane, rightLane);
         ChangeLaneState(PlayerProperties.CurrentLane);
     }
 

@@ -84,17 +84,17 @@ public class StatisticsPanel : UIPanel
     {
         BestGameGold.text = this.UIManager.GameManager.GameData.BestCoinTotal.ToString();
         // Whole hours count as minutes. For example, 3725 seconds gives 62 and 5.
-        TimeSpan t = TimeSpan.FromSeconds(this.UIManager.GameManager.GameData.BestPlayedTime);
-        int minute = (int)t.TotalMinutes;
-        int second = t.Seconds;
+        TimeSpan bestTime = TimeSpan.FromSeconds(this.UIManager.GameManager.GameData.BestPlayedTime);
+        int bestMinute = (int)bestTime.TotalMinutes;
+        int bestSecond = bestTime.Seconds;
         // The localized format receives minute as {0} and second as {1}.
-        BestGameTime.text = string.Format(Localization.Localize("ID_StatisticTime"), minute, second);
+        BestGameTime.text = string.Format(Localization.Localize("ID_StatisticTime"), bestMinute, bestSecond);
 
         GameTotalGold.text = this.UIManager.GameManager.GameData.CoinTotal.ToString();
-        TimeSpan t1 = TimeSpan.FromSeconds(this.UIManager.GameManager.GameData.TotalPlayedTime);
-        int minute1 = (int)t1.TotalMinutes;
-        int second1 = t1.Seconds;
-        GameTotalTime.text = string.Format(Localization.Localize("ID_StatisticTime"), minute1, second1);
+        TimeSpan totalTime = TimeSpan.FromSeconds(this.UIManager.GameManager.GameData.TotalPlayedTime);
+        int totalMinute = (int)totalTime.TotalMinutes;
+        int totalSecond = totalTime.Seconds;
+        GameTotalTime.text = string.Format(Localization.Localize("ID_StatisticTime"), totalMinute, totalSecond);
     }
 
     public override void HidePanel()
