@@ -17,8 +17,7 @@ public class FlashEffect : BrateNixBehaviour
     {
         RectTransform.localScale = Vector3.zero;
 
-        Color tmpColor = new Color(255, 255, 255, 0);
-        Image.color = tmpColor;
+        Image.color = new Color(255, 255, 255, 0);
         Image.enabled = true;
 
         var seq = DOTween.Sequence();

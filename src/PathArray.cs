@@ -152,7 +152,6 @@ public class PathArray
             }
             else
             {
-                randomGroup = null;
                 randomGroup = path.PathGroups.FirstOrDefault(o => o.Difficulty == Difficulty.Initial);
                 path.Points = randomGroup.GetComponentsInChildren<PointProperty>().ToList();
             }

@@ -76,10 +76,6 @@ public class PathController : BrateNixBehaviour
     {
         FlyEnd = true;
 
-        var pos = new Vector3(0, 0, 0);
-
-        var objectPos = pos;
-
         InitializeFirstPoint();
 
         GetMainPathObject();
@@ -87,10 +83,8 @@ public class PathController : BrateNixBehaviour
 
     private void InitializeFirstPoint()
     {
-        Vector3 pos = Vector3.zero;
-
         PathProperty pathProperty = mPathPropertyList.Where(p => p.PathPropertyType == PathPropertyType.InitialRoad).Random();
-        pathProperty.ActiveMode(pos, PathPropertyType.InitialRoad);
+        pathProperty.ActiveMode(Vector3.zero, PathPropertyType.InitialRoad);
 
         if (pathProperty.PathGroups.Count > 0)
         {
@@ -348,7 +342,7 @@ public class PathController : BrateNixBehaviour
         {
             PathProperty go;
 
-            go = (PathProperty)Instantiate(PathMainRoad);
+            go = Instantiate(PathMainRoad);
 
             go.Initialize(this);
             go.PathPropertyType = PathPropertyType.MainRoad;
@@ -359,7 +353,7 @@ public class PathController : BrateNixBehaviour
 
         PathProperty goInitial;
 
-        goInitial = (PathProperty)Instantiate(PathMainRoad);
+        goInitial = Instantiate(PathMainRoad);
 
         goInitial.Initialize(this);
         goInitial.PathPropertyType = PathPropertyType.InitialRoad;
@@ -374,7 +368,7 @@ public class PathController : BrateNixBehaviour
         {
             PathProperty go;
 
-            go = (PathProperty)Instantiate(PathSideRoad);
+            go = Instantiate(PathSideRoad);
             go.gameObject.SetActive(false);
 
             go.Initialize(this);

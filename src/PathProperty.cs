@@ -51,16 +51,12 @@ public class PathProperty : BrateNixBehaviour
 
     private void SetGroupPoints()
     {
-        EasyGroups = new List<GroupProperty>();
         EasyGroups = PathGroups.Where(p => p.Difficulty == Difficulty.Easy).ToList();
 
-        MediumGroups = new List<GroupProperty>();
         MediumGroups = PathGroups.Where(p => p.Difficulty == Difficulty.Medium).ToList();
 
-        HardGroups = new List<GroupProperty>();
         HardGroups = PathGroups.Where(p => p.Difficulty == Difficulty.Hard).ToList();
 
-        ExpertGroups = new List<GroupProperty>();
         ExpertGroups = PathGroups.Where(p => p.Difficulty == Difficulty.Expert).ToList();
     }
 

@@ -174,8 +174,7 @@ public class PlatformObjectController : MonoBehaviour
 
     public CollectableObjects GetMilk()
     {
-        CollectableObjects collect = null;
-        collect = MilkList.Where(o => o.ObjectStatus == ObjectStatus.Disabled).FirstOrDefault();
+        CollectableObjects collect = MilkList.Where(o => o.ObjectStatus == ObjectStatus.Disabled).FirstOrDefault();
         if (collect == null)
         {
             collect = MilkList.OrderBy(o => o.Index).FirstOrDefault();

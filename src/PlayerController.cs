@@ -520,8 +520,7 @@ public class PlayerController : BrateNixBehaviour
 
     public Vector3 PlayerRotation()
     {
-        Vector3 a = new Vector3(0,PlayerProperties.PlayerRotationValue, 0);
-        return a;
+        return new Vector3(0,PlayerProperties.PlayerRotationValue, 0);
     }
 
     public void PlayerTurnOneSideSetTruePosition(Vector3? endVector3)
@@ -675,8 +674,7 @@ public class PlayerController : BrateNixBehaviour
 
     public void ChangeLaneState(PlayerLane toLane)
     {
-        bool a = PlayerProperties.CurrentLane - toLane != 0;
-        if (a)
+        if (PlayerProperties.CurrentLane != toLane)
         {
             if (PlayerProperties.CurrentLane > toLane)
             {
