@@ -307,7 +307,7 @@ public class GameManager : BrateNixBehaviour
 
         mNextCharIndex = (int)Character;
         mCurrenctCharIndex = mNextCharIndex;
-        Character = Character == 0 ? (Character)1 : 0;
+        Character = Character == Character.First ? Character.Second : Character.First;
         PlayerPrefs.SetInt("SelectedPlayer", (int)Character);
 
         StartCoroutine(SetCharacterSprite((int)Character, true));

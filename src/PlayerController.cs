@@ -525,8 +525,8 @@ public class PlayerController : BrateNixBehaviour
 
     public void PlayerTurnOneSideSetTruePosition(Vector3? endVector3)
     {
-        var direction = (int) PlayerDirection();
-        if (direction == 0 || direction ==180)
+        var direction = PlayerDirection();
+        if (direction == PlayerSideDirectionType.PosX || direction == PlayerSideDirectionType.NegX)
         {
             transform.position = new Vector3(endVector3.Value.x, transform.position.y, transform.position.z);
         }
