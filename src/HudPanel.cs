@@ -81,7 +81,7 @@ public class HudPanel : UIPanel
        
     }
 
-    public void UpdateMilkImages(FruitType fruitType, int FruitCount) // ekrandaki fotolarý gösterir / Works // FruitCount 1,2,3
+    public void UpdateMilkImages(FruitType fruitType, int FruitCount) // ekrandaki fotolarý gösterir // FruitCount 1,2,3
     {
         int index = FruitCount - 1;
         MilkUpdate milk = MilksImages[index];
@@ -90,13 +90,13 @@ public class HudPanel : UIPanel
         milk.UpdateUI(sprite, rect.anchoredPosition);
     }
 
-    public void ActivateBoostImage(FruitType fruitType, int FruitCount) // update milk Works
+    public void ActivateBoostImage(FruitType fruitType, int FruitCount) // update milk
     {
         UpdateMilkImages(fruitType, FruitCount);
         StartCoroutine(MilksToBoost(fruitType));
     }
 
-    IEnumerator MilksToBoost(FruitType fruitType) // Works
+    IEnumerator MilksToBoost(FruitType fruitType)
     {
         yield return new WaitForSeconds(0.25f);
         MilkUpdate first = MilksImages[0];
@@ -110,7 +110,7 @@ public class HudPanel : UIPanel
         });
     }
 
-    public void AllForOneBoost(FruitType fruitType) // Works
+    public void AllForOneBoost(FruitType fruitType)
     {
         if (UIManager.GameManager.BoostManager.BoostActivated)
         {
